@@ -105,7 +105,7 @@ namespace UnityEngine
         {
             for (; t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(Members))
-                    if (!f.IsNotSerialized) yield return f;
+                    if (!f.IsDefined(typeof(NonSerializedAttribute))) yield return f;
         }
 
         internal static void Attach(GameObject g, Component c)
