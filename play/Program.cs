@@ -141,7 +141,7 @@ public static class Program
                 + (ride.isWorking ? ride.isRunning ? "running" : "idle" : "broken"));
         foreach (var v in UnityEngine.Object.FindObjectsOfType<Visitor>())
             Console.WriteLine($"visitor {v.name} type {v.type} at {v.transform.position} satisfaction {v.satisfaction} state {v.state}"
-                + (v.inRide ? $" in {v.ride.name}" : "") + (v.GetComponent<MeshRenderer>().enabled ? "" : " hidden"));
+                + (v.inRide ? $" in {v.ride.name}" : "") + (v.satisfactionBar.GetComponent<CanvasRenderer>().alpha == 0 ? " hidden" : ""));
         if (Camera.main != null)
             Console.WriteLine($"camera at {Camera.main.transform.position} size {Camera.main.orthographicSize}");
         var sources = AudioController.singleton.gameObject.GetComponentsInChildren<AudioSource>();

@@ -41,8 +41,8 @@ public class AdjustTimeScale : MonoBehaviour
         // Decrease Time Scale
         else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
         {
-            // Clamp at 0.1X Speed
-            if (Time.timeScale >= 0.2f)
+            // Clamp at 0.1X Speed (drifted steps reach 0.2 as 0.19999993, hence 0.15)
+            if (Time.timeScale > 0.15f)
                 Time.timeScale -= 0.1f;
 
             // Adjust fixed delta time accoring to timescale

@@ -140,6 +140,5 @@ namespace UnityEngine
         public static float deltaTime;
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
-        public static float time => (float)Engine.now;
     }
 }
