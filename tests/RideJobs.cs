@@ -89,6 +89,17 @@ public class RideJobs : Park
     }
 
     [Fact]
+    public void AFullQueueTurnsVisitorsAwayAtACostOfTwenty()
+    {
+        var printed = Run("seed 5", "press Start", "wait 35");
+        Assert.Equal(6, QueuedAt(RideNamed("Pirate Ship")).Length);
+        Assert.Contains("Wanted to enter. But queue is full. (-20)", printed);
+        var turnedAway = Visitors.Where(v => v.satisfaction == 30).ToArray();
+        Assert.Equal(2, turnedAway.Length);
+        Assert.All(turnedAway, v => Assert.False(v.inRide));
+    }
+
+    [Fact]
     public void BreakdownPanicsRidersAndQueueUntilRepairAndTimeout()
     {
         Run("seed 5", "press Start", "wait 30", "click 25 0", "wait 1");
@@ -176,5 +187,24 @@ public class RideJobs : Park
         Run("press Restart");
         Assert.Equal("Level Design", SceneManager.GetActiveScene().name);
         Assert.Empty(Visitors);
+    }
+
+    [Fact]
+    public void WarningsNeedMoreThanThirtyHappyVisitorsAndFollowTheMargin()
+    {
+        Run("press Start", "wait 0.1");
+        var (happy, unhappy) = (Find<SatText>(), Find<DisSatText>());
+        string Warning(int sat, int dissat)
+        {
+            (happy.satisfied, unhappy.dissatisfied) = (sat, dissat);
+            Run("wait 0.02");
+            return GameObject.Find("AlmostGO").GetComponent<TMPro.TMP_Text>().text;
+        }
+        Assert.Equal("", Warning(30, 29));
+        Assert.Equal("Be Careful!! More people needs to be satisfied", Warning(31, 20));
+        Assert.Equal("Hurry Up! You are loosing it", Warning(31, 21));
+        Assert.Equal("AAAAAH! Your park is gonna fail!", Warning(31, 30));
+        Assert.Equal("", Warning(31, 31));
+        Assert.Equal("Level Design", SceneManager.GetActiveScene().name);
     }
 }
