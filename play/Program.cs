@@ -134,7 +134,7 @@ public static class Program
     static void Show()
     {
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}");
-        foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.text != ""))
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
             Console.WriteLine($"text {text.name}: {text.text.Replace("\n", " | ")}");
         foreach (var ride in UnityEngine.Object.FindObjectsOfType<Ride>())
             Console.WriteLine($"ride {ride.name} type {ride.type} capacity {ride.rideCapacity} runtime {ride.runTime:F2} "
