@@ -42,10 +42,10 @@ public static class Program
     /// <summary>Puts the mouse over the ground point (x, z).</summary>
     static void Point(string x, string z) => Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(Number(x), 0, Number(z)));
 
-    static void Press(object control, int frames = 1)
+    static void Press(object control)
     {
         Input.Hold(control, true);
-        Frames(frames);
+        Frames(1);
         Input.Hold(control, false);
         Frames(1);
     }
