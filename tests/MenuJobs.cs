@@ -38,7 +38,7 @@ public class MenuJobs : Park
         Run("scroll 30");
         Assert.Equal(1f, Time.timeScale, 3);
 
-        Run("scroll -5", "press Start", "wait 0.1");
+        Run("seed 1", "scroll -5", "press Start", "wait 0.1");
         var visitor = Visitors[0];
         var from = visitor.transform.position;
         Run("wait 1");
