@@ -34,12 +34,11 @@ public class AudioController : MonoBehaviour
     {
         // Pitch is reset first because a previous pitched call leaves the shared source at 3 or 4.
         effectSound.pitch = 1;
-        effectSound.PlayOneShot(clip);
         if (pitch) {
             // Integer overload of Random.Range, so the pitch is 3 or 4, never 5 or a fraction.
             effectSound.pitch = Random.Range(3, 5);
-            effectSound.PlayOneShot(clip);
         }
+        effectSound.PlayOneShot(clip);
     }
 
     public void changeEffectVolume(float value)

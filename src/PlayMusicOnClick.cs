@@ -20,7 +20,7 @@ public class PlayMusicOnClick : MonoBehaviour
     public void playOnHover()
     {
 
-        // Hover uses the pitched variant, playing the clip twice.
+        // Hover plays the clip at a raised pitch.
         AudioController.singleton.playSound(_hoverClip, true);
     }
 }

@@ -246,6 +246,8 @@ public class Ride : MonoBehaviour
     /// </summary>
     public void eventFire()
     {
+        // Ends this run's coroutines, so a stale run timer cannot end a run started after repair.
+        StopAllCoroutines();
         effect.SetActive(true);
         foreach (GameObject v in runVisitors)
         {

@@ -290,7 +290,7 @@ public class VisitorController : MonoBehaviour
 
     /// <summary>
     /// One pick in ten steps back to lastNode (Random.Range(1, 11) gives 1 to 10), unless exitFlag
-    /// is set. Otherwise it picks a random neighbour other than lastNode.
+    /// is set. Otherwise it picks a random neighbour other than lastNode; a dead end turns back.
     /// </summary>
     private MapNode pickTarget()
     {
@@ -306,7 +306,7 @@ public class VisitorController : MonoBehaviour
         else
         {
             MapNode returnnode = targetNode.adjNodes[Random.Range(0, targetNode.adjNodes.Count)];
-            while (returnnode == lastNode)
+            while (returnnode == lastNode && targetNode.adjNodes.Count > 1)
             {
                 returnnode = targetNode.adjNodes[Random.Range(0, targetNode.adjNodes.Count)];
             }

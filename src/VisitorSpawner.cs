@@ -32,8 +32,9 @@ public class VisitorSpawner : MonoBehaviour
 
             if (currenttimer > timer)
             {
-                // The integer upper bound is exclusive, hence +1 so that maxVisitors can occur.
-                for (int i = 0; i < UnityEngine.Random.Range(minVisitors, maxVisitors + 1); i++)
+                // The wave size is drawn once. The integer upper bound is exclusive, hence +1 so that
+                // maxVisitors can occur.
+                for (int i = 0, size = UnityEngine.Random.Range(minVisitors, maxVisitors + 1); i < size; i++)
                 {
                     Vector3 spawnPosition = new Vector3(UnityEngine.Random.Range(-3.0f, 3.0f), 0.0f, UnityEngine.Random.Range(-3.0f, 3.0f));
                     Instantiate(visitorList[UnityEngine.Random.Range(0, visitorList.Count)], transform.position + spawnPosition, Quaternion.identity);

@@ -51,9 +51,7 @@ public class MenuJobs : Park
     public void ButtonsSoundAndSlidersSetVolumesOfOneAudioPlayerThatOutlivesSceneLoads()
     {
         Assert.Contains("sound click pitch 1 volume 1", Run("press Start"));
-        var hover = Run("hover Start").Trim().Split('\n');
-        Assert.Equal("sound hover pitch 1 volume 1", hover[0]);
-        Assert.Matches("^sound hover pitch [34] volume 1$", hover[1]);
+        Assert.Matches("^sound hover pitch [34] volume 1$", Run("hover Start").Trim());
 
         Run("slider Music 0.5", "slider Effects 0.25");
         Assert.Contains("music 0.5 effects 0.25", Run("show"));

@@ -13,7 +13,9 @@ public class RideJobs : Park
     public void StartButtonStartsPlayAndWavesThatComeEverFaster()
     {
         var spawner = Find<VisitorSpawner>();
-        Run("seed 1", "wait 1");
+        Random.InitState(10);
+        int size = Random.Range(spawner.minVisitors, spawner.maxVisitors + 1);
+        Run("seed 10", "wait 1");
         Assert.Empty(Visitors);
 
         Run("press Start");
@@ -22,6 +24,7 @@ public class RideJobs : Park
         Assert.All(Visitors, v => Assert.True(Vector3.Distance(v.transform.position, spawner.transform.position) < 4.5f));
         Assert.Equal(9.7f, spawner.timer, 3);
         int firstWave = Visitors.Length;
+        Assert.Equal(size, firstWave);
 
         Run("wait 9.8");
         Assert.True(Visitors.Length > firstWave);
@@ -42,7 +45,7 @@ public class RideJobs : Park
     [Fact]
     public void VisitorsWalkTheRingAndLeaveAtNode0OnlyWhenUnhappyOrHappyPayingAtTheGate()
     {
-        Run("seed 3", "press Start", "wait 0.1");
+        Run("seed 2", "press Start", "wait 0.1");
         var (unhappy, happy) = (Visitors[0], Visitors[1]);
         unhappy.SatChange(-35);
         happy.SatChange(60);
@@ -63,9 +66,21 @@ public class RideJobs : Park
     }
 
     [Fact]
+    public void AVisitorAtADeadEndTurnsBack()
+    {
+        var node0 = GameObject.Find("Node_0").GetComponent<MapNode>();
+        var deadEnd = new GameObject("Dead End").AddComponent<MapNode>();
+        deadEnd.transform.position = new Vector3(6, 0, -16);
+        deadEnd.adjNodes.Add(node0);
+        node0.adjNodes.Add(deadEnd);
+        Run("seed 1", "press Start");
+        Assert.True(System.Threading.Tasks.Task.Run(() => Run("wait 20")).Wait(60_000), "the walk hangs");
+    }
+
+    [Fact]
     public void ClickingAnIdleRideRunsItsQueueUpToCapacityAndReleasesRidersHappier()
     {
-        Run("seed 5", "press Start", "wait 30");
+        Run("seed 100", "press Start", "wait 30");
         var ride = RideNamed("Pirate Ship");
         var queue = QueuedAt(ride);
         Assert.Equal(6, queue.Length);
@@ -91,18 +106,17 @@ public class RideJobs : Park
     [Fact]
     public void AFullQueueTurnsVisitorsAwayAtACostOfTwenty()
     {
-        var printed = Run("seed 5", "press Start", "wait 35");
+        var printed = Run("seed 100", "press Start", "wait 35");
         Assert.Equal(6, QueuedAt(RideNamed("Pirate Ship")).Length);
         Assert.Contains("Wanted to enter. But queue is full. (-20)", printed);
-        var turnedAway = Visitors.Where(v => v.satisfaction == 30).ToArray();
-        Assert.Equal(2, turnedAway.Length);
-        Assert.All(turnedAway, v => Assert.False(v.inRide));
+        var turnedAway = Assert.Single(Visitors, v => v.satisfaction == 30);
+        Assert.False(turnedAway.inRide);
     }
 
     [Fact]
     public void BreakdownPanicsRidersAndQueueUntilRepairAndTimeout()
     {
-        Run("seed 5", "press Start", "wait 30", "click 25 0", "wait 1");
+        Run("seed 100", "press Start", "wait 30", "click 25 0", "wait 1");
         var ride = RideNamed("Pirate Ship");
         var affected = Visitors.Where(v => v.ride == ride).ToArray();
         Assert.Equal(6, affected.Length);
@@ -117,14 +131,16 @@ public class RideJobs : Park
 
         Run("key R 25 0");
         Assert.True(ride.isWorking);
-        Run("wait 10");
+        Run("click 25 0", "wait 9.5");
+        Assert.True(ride.isRunning);
+        Run("wait 0.5");
         Assert.All(affected, v => Assert.Equal((2, 3.5f), (v.state, v.controller.agent.speed)));
     }
 
     [Fact]
     public void DraggingTakesAVisitorOutOfItsQueueAndClickingCalmsAPanickingOne()
     {
-        Run("seed 5", "press Start", "wait 30");
+        Run("seed 100", "press Start", "wait 30");
         var ride = RideNamed("Pirate Ship");
         Vector3 front = new(13.5f, 0, 3), second = new(14.7f, 0, 3);
         var first = QueuedAt(ride).Single(v => v.controller.targetposition == front);
@@ -172,7 +188,7 @@ public class RideJobs : Park
     [Fact]
     public void MoreThanThreeUnhappyOutnumberingTheHappyEndTheGameAndRestartReloadsThePark()
     {
-        Run("seed 3", "press Start", "wait 0.1");
+        Run("seed 2", "press Start", "wait 0.1");
         Assert.Equal(4, Visitors.Length);
         foreach (var v in Visitors.Skip(1)) v.SatChange(-40);
         Run("wait 6");

@@ -55,7 +55,7 @@ namespace UnityEngine
             foreach (var r in routines.ToList())
             {
                 if (r.owner == null || !r.owner.gameObject.activeInHierarchy) routines.Remove(r);
-                else if (frameCount > r.frame && now >= r.until) Step(r);
+                else if (frameCount > r.frame && now >= r.until && routines.Contains(r)) Step(r);
             }
             if (pendingScene != null)
             {
@@ -142,6 +142,8 @@ namespace UnityEngine
         }
 
         internal static void Run(Component owner, IEnumerator steps) => Step(new Routine { owner = owner, steps = steps });
+
+        internal static void Stop(Component owner) => routines.RemoveAll(r => r.owner == owner);
 
         static void Step(Routine r)
         {

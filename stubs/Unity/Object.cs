@@ -93,6 +93,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
+        public void StopAllCoroutines() => Engine.Stop(this);
     }
 
     public class ScriptableObject : Object { }
