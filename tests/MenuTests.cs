@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 8 to 15: camera, time, sound, menus and the samples, driven through play/'s commands.</summary>
-public class MenuJobs : Park
+/// <summary>Camera, time, sound, menus and the samples, driven through play/'s commands.</summary>
+public class MenuTests : Park
 {
     static string TextOf(string name) => GameObject.Find(name).GetComponent<TMP_Text>().text;
 

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 1 to 7: the park itself, driven through play/'s commands.</summary>
-public class RideJobs : Park
+/// <summary>The park itself: waves, visitors, rides, panels and game over, driven through play/'s commands.</summary>
+public class ParkTests : Park
 {
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     static string Funds => Find<UIManager>().fundsText.text;
