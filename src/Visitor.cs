@@ -51,8 +51,7 @@ public class Visitor : MonoBehaviour
        
         exmark = Instantiate(mark, FindObjectOfType<Canvas>().transform);
 
-        GameObject DissatTextObject = GameObject.Find("DisSat Text");
-        disSatText = DissatTextObject.GetComponent<DisSatText>();
+        disSatText = GameObject.Find("DisSat Text").GetComponent<DisSatText>();
        
     }
 

@@ -53,12 +53,9 @@ public class VisitorController : MonoBehaviour
         lastNode = targetNode;
         targetposition = targetNode.transform.position;
         uim = GameObject.Find("UIManager").GetComponent<UIManager>();
-        GameObject disSatObject = GameObject.Find("DisSat Text");
-        disSatText = disSatObject.GetComponent<DisSatText>();
-        GameObject satObject = GameObject.Find("Sat Text");
-        satText = satObject.GetComponent<SatText>();
-        GameObject AlmostGOObject = GameObject.Find("AlmostGO");
-        almostGameOver = AlmostGOObject.GetComponent<AlmostGameOver>();
+        disSatText = GameObject.Find("DisSat Text").GetComponent<DisSatText>();
+        satText = GameObject.Find("Sat Text").GetComponent<SatText>();
+        almostGameOver = GameObject.Find("AlmostGO").GetComponent<AlmostGameOver>();
     }
 
 
@@ -294,12 +291,11 @@ public class VisitorController : MonoBehaviour
     /// </summary>
     private MapNode pickTarget()
     {
-        MapNode temporarynode = targetNode;
         if (Random.Range(1, 11) == 10 && visitor.exitFlag == 0)
         {
             MapNode returnnode = lastNode;
             // lastNode becomes the node just reached, so the next pick avoids reversing.
-            lastNode = temporarynode;
+            lastNode = targetNode;
             return returnnode;
         }
 
@@ -311,7 +307,7 @@ public class VisitorController : MonoBehaviour
                 returnnode = targetNode.adjNodes[Random.Range(0, targetNode.adjNodes.Count)];
             }
 
-            lastNode = temporarynode;
+            lastNode = targetNode;
             return returnnode;
         }
     }
