@@ -292,15 +292,15 @@ public class Ride : MonoBehaviour
     }
 
 
-    public void updateCapacity(int newValue)
+    public void updateCapacity(int change)
     {
-        this.rideCapacity = this.rideCapacity + newValue;
+        this.rideCapacity = this.rideCapacity + change;
         capUpgradeCounter++;
     }
 
-    public void updateSpeed(float newValue)
+    public void updateSpeed(float change)
     {
-        this.runTime = this.runTime + newValue;
+        this.runTime = this.runTime + change;
         speedUpgradeCounter++;
     }
 }

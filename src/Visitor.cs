@@ -103,18 +103,18 @@ public class Visitor : MonoBehaviour
         }
     }
 
-    public void Hide(float f)
+    public void Hide(float delay)
     {
-        StartCoroutine(waitHide(f));
+        StartCoroutine(waitHide(delay));
     }
 
-    public void Reveal(float f)
+    public void Reveal(float delay)
     {
-        StartCoroutine(waitReveal(f));
+        StartCoroutine(waitReveal(delay));
     }
 
-    IEnumerator waitHide(float f) { 
-        yield return new WaitForSeconds(f);
+    IEnumerator waitHide(float delay) { 
+        yield return new WaitForSeconds(delay);
         // Panicking or cooling visitors stay visible even if boarding hid them.
         if (state != 1 && state != 2) {
             meshRend.enabled = false;
@@ -129,9 +129,9 @@ public class Visitor : MonoBehaviour
 
     }
 
-    IEnumerator waitReveal(float f)
+    IEnumerator waitReveal(float delay)
     {
-        yield return new WaitForSeconds(f);
+        yield return new WaitForSeconds(delay);
         var images = satisfactionBar.gameObject.GetComponentsInChildren<CanvasRenderer>();
 
 
@@ -161,9 +161,9 @@ public class Visitor : MonoBehaviour
     /// <summary>
     /// Satisfaction is kept between 0 and 100 after each change.
     /// </summary>
-    public void SatChange(int DisSat)
+    public void SatChange(int change)
     {
-        satisfaction += DisSat;
+        satisfaction += change;
         if (satisfaction > 100)
         {
             satisfaction = 100;
