@@ -71,7 +71,7 @@ public class MouseInteraction : MonoBehaviour
                         closest.GetComponent<Visitor>().startCooldown();
                         closest.GetComponent<Visitor>().SatChange(25);
 
-                        closest.GetComponent<VisitorController>().targetNode = gUtility.GetComponent<GameUtility>().findNearestNode(closest.transform.position);
+                        closest.GetComponent<VisitorController>().targetNode = gUtility.findNearestNode(closest.transform.position);
                         closest.GetComponent<VisitorController>().agent.SetDestination(closest.GetComponent<VisitorController>().targetNode.transform.position);
                         closest.GetComponent<VisitorController>().lastNode = closest.GetComponent<VisitorController>().targetNode;
                         // Undoes the 1.5x speed boost that panic applied.
@@ -115,7 +115,7 @@ public class MouseInteraction : MonoBehaviour
                 selectedObject.transform.position = temp;
                 _animator.SetInteger("state", 1);
                 //Check what node it is the closest to
-                MapNode closestNode = gUtility.GetComponent<GameUtility>().findNearestNode(selectedObject.transform.position);
+                MapNode closestNode = gUtility.findNearestNode(selectedObject.transform.position);
                 selectedObject.GetComponent<VisitorController>().targetNode = closestNode;
                 selectedObject.GetComponent<VisitorController>().agent.SetDestination(closestNode.transform.position);
                 selectedObject.GetComponent<VisitorController>().targetposition = closestNode.transform.position;
