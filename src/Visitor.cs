@@ -159,14 +159,14 @@ public class Visitor : MonoBehaviour
      }
 
     /// <summary>
-    /// Satisfaction is kept between 0 and 100 after each change.
+    /// Satisfaction is kept between 0 and maxSatisfaction after each change.
     /// </summary>
     public void SatChange(int change)
     {
         satisfaction += change;
-        if (satisfaction > 100)
+        if (satisfaction > maxSatisfaction)
         {
-            satisfaction = 100;
+            satisfaction = maxSatisfaction;
         }
         if (satisfaction < 0)
         {
